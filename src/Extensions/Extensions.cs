@@ -1,5 +1,4 @@
 using Lextm.SharpSnmpLib;
-using Lextm.SharpSnmpLib.Security;
 using Microsoft.Win32;
 using System;
 using System.Collections;

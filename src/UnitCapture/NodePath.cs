@@ -1,5 +1,4 @@
 using System;
-using VALREVEX.Toolbox;
 
 namespace VALREVEX.UnitCapture
 {

@@ -1,6 +1,5 @@
 using System;
 using Lextm.SharpSnmpLib;
-using Lextm.SharpSnmpLib.Messaging;
 using VALREVEX.Service.MonitorEvent;
 
 namespace VALREVEX.Service.Data

@@ -11,7 +11,6 @@ namespace VALREVEX.Service.Extensions
     using Enums;
     using Data;
     using Structs;
-    using Helpers;
 
     #endregion
 

@@ -158,7 +158,7 @@ namespace VALREVEX.Service.Extensions
             {
                 // Each group receives its position among all GROUP descendants, in document order,
                 // as its index.
-                return unit_xml.Descendants("GROUP").Select<XElement, IGroup>((group, i) => new Group(unit, group, i)).ToList();
+                return unit_xml.Descendants("GROUP").Select<XElement, IGroup>((group, i) => new XmlData.Group(unit, group, i)).ToList();
             }
             return null;
         }

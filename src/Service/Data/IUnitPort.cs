@@ -1,0 +1,9 @@
+namespace VALREVEX.Service.Data
+{
+    /// <summary>
+    /// Unit port (vnEntPhysicalTypePort)
+    /// </summary>
+    public interface IUnitPort : IPhysicalEntity
+    {
+    }
+}
