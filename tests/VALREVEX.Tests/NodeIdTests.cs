@@ -1,4 +1,6 @@
 using System;
+using ManagementService;
+using VALREVEX.Service.Extensions;
 using VALREVEX.Service.Enums;
 using VALREVEX.Service.Structs;
 using Xunit;
@@ -103,6 +105,29 @@ namespace VALREVEX.Tests
             Assert.Equal("<Ring> 4 <Node> 1", Static.ScopeName(null, TreeNodeTypes.NetworkUnit, NodeID.Pack(PathType.PATH_SONET, 4, 1), FibreFormats.SDH, Tr));
             Assert.Equal("<Network>", Static.ScopeName(null, TreeNodeTypes.NetworkUnit, NodeID.Pack(PathType.PATH_JPAX, 0, 1), FibreFormats.SDH, Tr));
             Assert.Equal("<Network>", Static.ScopeName(null, TreeNodeTypes.Telnet, t1Node, FibreFormats.SDH, Tr));
+        }
+
+        [Fact]
+        public void ScopeNamesPutTheServersAliasesFirst()
+        {
+            var tree = new Tree();
+            var ring = tree.Ring(tree.Network(PathType.PATH_SONET), 2);
+            ring.Alias = "North";
+            var node = tree.Node(ring, 5);
+            node.Alias = "Exchange";
+            var group = tree.Ring(tree.Network(PathType.PATH_T1), 3);
+            group.Alias = "East";
+            var t1Node = tree.Node(group, 7);
+            t1Node.Alias = "Depot";
+            var server = tree.Link();
+
+            Assert.Equal("North (<Ring> 2)", Static.ScopeName(server, TreeNodeTypes.Ring, ring.ID, FibreFormats.Sonet, Tr));
+            Assert.Equal("East (<Group> 3)", Static.ScopeName(server, TreeNodeTypes.T1Group, group.ID, FibreFormats.Sonet, Tr));
+            Assert.Equal("Exchange (<Ring> 2 <Node> 5)", Static.ScopeName(server, TreeNodeTypes.Node, node.ID(), FibreFormats.Sonet, Tr));
+            Assert.Equal("Depot (<Group> 3 <Node> 7)", Static.ScopeName(server, TreeNodeTypes.T1Node, t1Node.ID(), FibreFormats.Sonet, Tr));
+            Assert.Equal("Exchange (<Ring> 2 <Node> 5)", Static.ScopeName(server, TreeNodeTypes.NetworkUnit, node.ID(), FibreFormats.Sonet, Tr));
+            Assert.Equal("Depot (<Group> 3 <Node> 7)", Static.ScopeName(server, TreeNodeTypes.NetworkUnit, t1Node.ID(), FibreFormats.Sonet, Tr));
+            Assert.Equal("<Ring> 2 <Node> 6", Static.ScopeName(server, TreeNodeTypes.Node, NodeID.Pack(PathType.PATH_SONET, 2, 6), FibreFormats.Sonet, Tr));
         }
 
         [Fact]

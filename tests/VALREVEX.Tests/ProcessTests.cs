@@ -1,8 +1,10 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using System.Text;
+using ManagementService;
 using Xunit;
 
 namespace VALREVEX.Tests
@@ -62,6 +64,25 @@ namespace VALREVEX.Tests
             var appData = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData);
             Assert.Equal(Path.Combine(appData, "Northwind", "VistaNET"), Static.GetAppDataFolder());
             Assert.Equal(Path.Combine(appData, "VistaNET", "UnitCaptures.xml"), ConfigurationFiles.UnitCaptures);
+        }
+
+        [Fact]
+        public void ExceptionsAreLoggedWhereTheyWereThrown()
+        {
+            var server = new Server();
+            try
+            {
+                throw new InvalidOperationException("boom");
+            }
+            catch (Exception ex)
+            {
+                Static.ExDebugInfo(ex, server);
+                Static.ExDebugInfo(ex);
+            }
+
+            var entry = ((Log)server.LogFile).Entries.Single();
+            Assert.Equal(EventLogEntryType.Information, entry.Item2);
+            Assert.Matches(@"^Exc\. caught at .*: ExceptionsAreLoggedWhereTheyWereThrown:\d+\[\d+\]: boom$", entry.Item1);
         }
 
         [Fact]

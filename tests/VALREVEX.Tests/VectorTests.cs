@@ -1,4 +1,7 @@
 using System;
+using System.Linq;
+using System.Diagnostics;
+using ManagementService;
 using Lextm.SharpSnmpLib;
 using VALREVEX.Extensions;
 using Xunit;
@@ -27,6 +30,10 @@ namespace VALREVEX.Tests
             Assert.Equal(new uint[] { 0 }, instance);
             Assert.True(sysName0.StartsWith(SysName));
             Assert.False(SysName.StartsWith(sysName0));
+
+            var log = new Log();
+            log.LogError(new TimeoutException("no reply from 10.1.2.3"));
+            Assert.Equal(Tuple.Create("no reply from 10.1.2.3", EventLogEntryType.Error), log.Entries.Single());
         }
 
         [Fact]
