@@ -448,8 +448,7 @@ namespace VALREVEX
             if (_form == null)
                 return;
             var trace = _trace ?? new StackTrace(1, true);
-            // The _category argument is ignored; the category always comes from the trace.
-            DoAddMessage("", GetCategory(trace), trace);
+            DoAddMessage("", _category ?? GetCategory(trace), trace);
         }
 
         /// <summary>

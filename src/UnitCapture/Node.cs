@@ -18,9 +18,6 @@ namespace VALREVEX.UnitCapture
             Checked = false;
         }
 
-        /// <summary>
-        /// This copy does not carry NodeID over, so a copied node has NodeID 0.
-        /// </summary>
         public Node(Node node)
         {
             Number = node.Number;
@@ -28,6 +25,7 @@ namespace VALREVEX.UnitCapture
             NumUnits = node.NumUnits;
             IsLicenced = node.IsLicenced;
             Checked = node.Checked;
+            NodeID = node.NodeID;
         }
 
         [System.Xml.Serialization.XmlAttribute]

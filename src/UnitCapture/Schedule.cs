@@ -19,13 +19,14 @@ namespace VALREVEX.UnitCapture
         }
 
         /// <summary>
-        /// Copies the fields one by one. MonthOfYear is not copied, so a copy starts with month 0.
+        /// Copies the fields one by one.
         /// </summary>
         public Schedule(Schedule schedule)
         {
             Frequency = schedule.Frequency;
             WeekOfMonth = schedule.WeekOfMonth;
             DayOfWeek = schedule.DayOfWeek;
+            MonthOfYear = schedule.MonthOfYear;
             Time = schedule.Time;
         }
 

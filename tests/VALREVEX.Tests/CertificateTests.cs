@@ -10,7 +10,7 @@ namespace VALREVEX.Tests
     {
         private const string Caption = "VistaNET Certificate Expiry Warning: ";
         private static readonly string Folder = Path.Combine(Path.GetDirectoryName(typeof(Static).Assembly.Location), "SSL", "Certs");
-        private readonly SavedSetting m_saved = new SavedSetting("LastCertificateWarning");
+        private readonly SavedSettings m_saved = new SavedSettings();
 
         public void Dispose()
         {

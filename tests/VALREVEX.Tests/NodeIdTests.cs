@@ -61,6 +61,8 @@ namespace VALREVEX.Tests
             Assert.Equal("T1MX/E1MX", Static.GetNodeIDString(NodeID.Pack(PathType.PATH_T1, 0, 0)));
             Assert.Equal("G3", Static.GetNodeIDString(NodeID.Pack(PathType.PATH_T1, 3, 0)));
             Assert.Equal("G3/N200", Static.GetNodeIDString(NodeID.Pack(PathType.PATH_T1, 3, 200)));
+            // A T1 node above 255 is a unit serial: its district and exchange, the release cut off.
+            Assert.Equal("G3/NXX-03-0005", Static.GetNodeIDString(NodeID.Pack(PathType.PATH_T1, 3, Static.ParseUnitName("12-03-0005"))));
             Assert.Equal("42", Static.GetNodeIDString(NodeID.Pack(PathType.PATH_JPAX, 0, 42)));
             Assert.Equal("Unknown Type: 0", Static.GetNodeIDString(5));
         }

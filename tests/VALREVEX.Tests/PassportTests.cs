@@ -8,7 +8,7 @@ namespace VALREVEX.Tests
     public class PassportTests : IDisposable
     {
         private const string Caption = "VistaNET License expiry warning: ";
-        private readonly SavedSetting m_saved = new SavedSetting("LastLicenceWarning");
+        private readonly SavedSettings m_saved = new SavedSettings();
         private readonly Passport m_passport = new Passport();
 
         public void Dispose()

@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using Microsoft.Win32;
 using Xunit;
 
 // Settings, message boxes and the debug window are process-wide, so the tests run one at a time.
@@ -39,48 +41,76 @@ namespace VALREVEX.Tests
     }
 
     /// <summary>
-    /// Keeps one value under the management client's settings key and restores it when disposed,
-    /// removing any key the test made.
+    /// Keeps the management client's settings (HKCU\Software\GE) and puts them back when disposed,
+    /// removing whatever the test added.
     /// </summary>
-    sealed class SavedSetting : IDisposable
+    sealed class SavedSettings : IDisposable
     {
-        private readonly string m_path;
-        private readonly string m_name;
-        private readonly object m_old;
-        private readonly string m_missing;
+        private const string Path = @"Software\GE";
+        private readonly List<string> m_keys = new List<string>();
+        private readonly List<Tuple<string, string, object, RegistryValueKind>> m_values = new List<Tuple<string, string, object, RegistryValueKind>>();
+        private readonly bool m_hadSoftware;
 
-        public SavedSetting(string name, string key = null)
+        public SavedSettings()
         {
-            m_path = @"Software\GE\H7Engine" + (string.IsNullOrEmpty(key) ? "" : @"\" + key);
-            m_name = name;
-            var parts = m_path.Split('\\');
-            for (int i = 1; i <= parts.Length && m_missing == null; i++)
-            {
-                var path = string.Join(@"\", parts.Take(i));
-                using (var k = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(path))
-                {
-                    if (k == null)
-                        m_missing = path;
-                    else if (i == parts.Length)
-                        m_old = k.GetValue(name);
-                }
-            }
+            using (var software = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("Software"))
+                m_hadSoftware = software != null;
+            using (var key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(Path))
+                if (key != null)
+                    Save(key, Path);
+        }
+
+        private void Save(RegistryKey key, string path)
+        {
+            m_keys.Add(path);
+            foreach (var name in key.GetValueNames())
+                m_values.Add(Tuple.Create(path, name, key.GetValue(name), key.GetValueKind(name)));
+            foreach (var sub in key.GetSubKeyNames())
+                using (var child = key.OpenSubKey(sub))
+                    Save(child, path + @"\" + sub);
         }
 
         public void Dispose()
         {
-            if (m_missing != null)
+            Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(m_hadSoftware ? Path : "Software", false);
+            foreach (var path in m_keys)
+                Microsoft.Win32.Registry.CurrentUser.CreateSubKey(path).Close();
+            foreach (var value in m_values)
+                using (var key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(value.Item1))
+                    key.SetValue(value.Item2, value.Item3, value.Item4);
+        }
+    }
+
+    /// <summary>
+    /// Keeps a file the code writes under the user's folders and puts it back when disposed,
+    /// removing the file and any folder the test made.
+    /// </summary>
+    sealed class SavedFile : IDisposable
+    {
+        private readonly string m_path;
+        private readonly byte[] m_old;
+        private readonly string m_missing;
+
+        public SavedFile(string path)
+        {
+            m_path = path;
+            if (File.Exists(path))
+                m_old = File.ReadAllBytes(path);
+            for (var dir = System.IO.Path.GetDirectoryName(path); !Directory.Exists(dir); dir = System.IO.Path.GetDirectoryName(dir))
+                m_missing = dir;
+        }
+
+        public void Dispose()
+        {
+            if (m_old != null)
+                File.WriteAllBytes(m_path, m_old);
+            else if (m_missing != null)
             {
-                Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(m_missing, false);
-                return;
+                if (Directory.Exists(m_missing))
+                    Directory.Delete(m_missing, true);
             }
-            using (var k = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(m_path))
-            {
-                if (m_old == null)
-                    k.DeleteValue(m_name, false);
-                else
-                    k.SetValue(m_name, m_old);
-            }
+            else
+                File.Delete(m_path);
         }
     }
 }

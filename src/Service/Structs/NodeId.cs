@@ -44,7 +44,7 @@ namespace VALREVEX.Service.Structs
 			if (type == PathType.PATH_T1 && node > Byte.MaxValue)
 			{
 				var domain = (node >> 20) & 0x0F;
-				var district = (node >> 13) & 0xFE;
+				var district = (node >> 13) & 0x7F;
 				var exchange = node & 0x1FFF;
 				return domain == 0 ? string.Format("XX-{0:00}-{1:0000}", district, exchange) : string.Format("{0:00}-{1:00}-{2:0000}", domain, district, exchange);
 			}
