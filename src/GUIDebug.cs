@@ -114,7 +114,7 @@ namespace VALREVEX
         {
             // A form that was disposed but not yet cleared counts as not loaded, so CreateForm may
             // replace it.
-            get { return _form != null && !_form.IsDisposed; }
+            get { var form = _form; return form != null && !form.IsDisposed; }
         }
 
         /// <summary>
@@ -122,7 +122,7 @@ namespace VALREVEX
         /// </summary>
         public static bool IsFormShown
         {
-            get { return _form != null && _form.IsShown; }
+            get { var form = _form; return form != null && form.IsShown; }
         }
 
         /// <summary>
@@ -472,10 +472,12 @@ namespace VALREVEX
             get
             {
                 // The fake values apply only while the form is visible. Otherwise this gives real
-                // time, and FakePassport gives null.
-                if (_form == null || !_form.IsShown)
+                // time, and FakePassport gives null. The field is read once, so a form closed by
+                // another thread meanwhile cannot turn into null here.
+                var form = _form;
+                if (form == null || !form.IsShown)
                     return DateTime.Now;
-                return _form.FakeDate;
+                return form.FakeDate;
             }
         }
 
@@ -486,9 +488,10 @@ namespace VALREVEX
         {
             get
             {
-                if (_form == null || !_form.IsShown)
+                var form = _form;
+                if (form == null || !form.IsShown)
                     return null;
-                return _form.FakePassport;
+                return form.FakePassport;
             }
         }
 

@@ -9,7 +9,7 @@ namespace VALREVEX.UnitCapture
     [System.Xml.Serialization.XmlRoot("NodePath")]
     public class NodePath : IComparable<NodePath> 
     {
-        public String ToString() 
+        public override String ToString() 
         { 
             // A network named "t1mx" (in any letter case) uses the prefix G instead of R for its
             // rings.

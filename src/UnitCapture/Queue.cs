@@ -65,9 +65,8 @@ namespace VALREVEX.UnitCapture
                 fi.Directory.Create();
 
                 // Save configuration
-                StreamWriter f = new StreamWriter(filename);
-                writer.Serialize(f, sf);
-                f.Close();
+                using (StreamWriter f = new StreamWriter(filename))
+                    writer.Serialize(f, sf);
             }
             catch
             {
@@ -157,7 +156,11 @@ namespace VALREVEX.UnitCapture
                     do_remove = true;
             }
             if(do_remove)
+            {
+                // The resume data belongs to the front item, so it goes with it.
+                if (CaptureQueue[0].ID == ID) ResumeInfo = null;
                 CaptureQueue.RemoveAll(c => c.ID == ID);
+            }
         }
 
         /// <summary>

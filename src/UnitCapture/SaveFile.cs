@@ -83,9 +83,8 @@ namespace VALREVEX.UnitCapture
                 fi.Directory.Create();
 
                 // Save configuration
-                StreamWriter f = new StreamWriter(filename);
-                writer.Serialize(f, sf);
-                f.Close();
+                using (StreamWriter f = new StreamWriter(filename))
+                    writer.Serialize(f, sf);
             }
             catch
             {

@@ -72,7 +72,6 @@ namespace VALREVEX.UnitCapture
             {
                 num++;
                 archive_filename = archive + "\\" + sub_directory + "\\" + sanitized_timestamp + "\\" + file_no_ext + "-" + num + ext;
-                num++;
             }
 
             // When an archive copy already exists, the current file is never copied again, and

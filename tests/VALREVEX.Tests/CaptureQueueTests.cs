@@ -125,6 +125,7 @@ namespace VALREVEX.Tests
             Assert.Equal("a,b", Names(running));
             running.RemoveCapture(running.CaptureQueue[1].ID);
             Assert.Equal("a", Names(running));
+            Assert.NotNull(running.ResumeInfo);
 
             var paused = Queued(Queue.State.Paused, "a", "b");
             paused.RemoveCapture(paused.CaptureQueue[0].ID);
@@ -133,6 +134,7 @@ namespace VALREVEX.Tests
             var stopped = Queued(Queue.State.Stopped, "a", "b");
             stopped.RemoveCapture(stopped.CaptureQueue[0].ID);
             Assert.Equal("b", Names(stopped));
+            Assert.Null(stopped.ResumeInfo);
         }
 
         [Fact]
@@ -174,6 +176,7 @@ namespace VALREVEX.Tests
             Assert.Equal("unknown", new NodePath().ToString());
             Assert.Equal("SONET", new NodePath("SONET").ToString());
             Assert.Equal("SONET/R2", new NodePath("SONET", 2).ToString());
+            Assert.Equal("Done: SONET/R2/N5", "Done: " + new NodePath("SONET", 2, 5));
             Assert.True(new NodePath("SONET", 9, 9).CompareTo(new NodePath("T1MX", 1, 1)) < 0);
             Assert.True(new NodePath.LicencingComparer().Compare(new NodePath("SONET", 9, 9), new NodePath("T1MX", 1, 1)) > 0);
             Assert.Throws<ArgumentNullException>(() => new ResumeInfo((ResumeInfo)null));

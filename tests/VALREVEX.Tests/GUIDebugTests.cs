@@ -16,7 +16,18 @@ namespace VALREVEX.Tests
         {
             public readonly List<Tuple<string, string>> Messages = new List<Tuple<string, string>>();
             public bool Closed;
-            public bool IsShown { get; set; }
+            public bool CloseWhenRead;
+            private bool m_shown;
+
+            /// <summary>
+            /// With CloseWhenRead, the debug form is closed while this is read, as another thread may
+            /// do between a check and a read.
+            /// </summary>
+            public bool IsShown
+            {
+                get { if (CloseWhenRead) GUIDebug.CloseForm(); return m_shown; }
+                set { m_shown = value; }
+            }
             public bool IsDisposed { get; set; }
             public DateTime FakeDate { get; set; }
             public GUIDebug.FakePassportInfo FakePassport { get; set; }
@@ -124,6 +135,24 @@ namespace VALREVEX.Tests
             GUIDebug.ShowForm();
             Assert.Null(GUIDebug.FakePassport.NumTrafficLicences);
             Assert.Equal(form.FakeDate, GUIDebug.FakeDate);
+        }
+
+        [Fact]
+        public void AFormClosedWhileItIsReadStillAnswers()
+        {
+            var passport = new GUIDebug.FakePassportInfo(3);
+            foreach (var read in new Func<object>[] { () => GUIDebug.FakeDate, () => GUIDebug.FakePassport })
+            {
+                GUIDebug.CreateForm(m_factory, m_server, null);
+                var form = m_factory.Made;
+                form.FakeDate = new DateTime(2030, 1, 1);
+                form.FakePassport = passport;
+                form.IsShown = form.CloseWhenRead = true;
+
+                Assert.Contains(read(), new object[] { form.FakeDate, passport });
+                Assert.True(form.Closed);
+                Assert.Null(GUIDebug.Form);
+            }
         }
 
         [Fact]

@@ -223,13 +223,13 @@ namespace VALREVEX.Service.Extensions
                 // Value is null, so its right side is null.
                 IEnumerable<TreeNode> result_children = left.Children.Where(left_child => ParentRelPosShelfIsLeft(left_child.Key))
                     .GroupJoin(left.Children, left_child => ParentRelPosShelfPos(left_child.Key) - 1, right_child => ParentRelPosShelfPos(right_child.Key), (left_child, right_children) => new { left_child, right_children })
-                    .SelectMany(a => a.right_children.DefaultIfEmpty(), (a, right_child) => JoinLeftRightSides(index, result, ParentRelPosShelfPos(a.left_child.Key), a.left_child.Value, right_child.Value));
+                    .SelectMany(a => a.right_children.DefaultIfEmpty(), (a, right_child) => JoinLeftRightSides(index, result_child_parent, ParentRelPosShelfPos(a.left_child.Key), a.left_child.Value, right_child.Value));
 
                 // Even shelves that no odd shelf claimed are added with only a right side. The
                 // position 10 entity is left out because it is already the intermediate node.
                 result_children = result_children.Concat
                 (
-                    left.Children.Where(right_child => !ParentRelPosShelfIsLeft(right_child.Key) && right_child.Value != comm_entity && left.Children.Count(left_child => ParentRelPosShelfPos(left_child.Key) - 1 == ParentRelPosShelfPos(right_child.Key)) == 0).Select(right_child => JoinLeftRightSides(index, result, ParentRelPosShelfPos(right_child.Key), null, right_child.Value))
+                    left.Children.Where(right_child => !ParentRelPosShelfIsLeft(right_child.Key) && right_child.Value != comm_entity && left.Children.Count(left_child => ParentRelPosShelfPos(left_child.Key) - 1 == ParentRelPosShelfPos(right_child.Key)) == 0).Select(right_child => JoinLeftRightSides(index, result_child_parent, ParentRelPosShelfPos(right_child.Key), null, right_child.Value))
                 );
                 
                 // Siblings are ordered by ParentRelPos. Here that is the shelf number, not the raw

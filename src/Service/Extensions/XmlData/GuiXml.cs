@@ -162,10 +162,11 @@ namespace VALREVEX.Service.Extensions.XmlData
                 // and name index.
                 if (m_datapoints == null)
                 {
-                    m_datapoints = m_data.Descendants("DATAPOINT").Select((dp, i) => (VALREVEX.Service.Data.IDatapoint)new Datapoint(this.m_unit, dp, m_index, i)).ToList();
-                    // Duplicate datapoint names make ToDictionary throw, leaving m_datapoints set
-                    // but the index null.
-                    m_name_index = m_datapoints.Select((dp, i) => new { Name = dp.Name, i = i }).ToDictionary(item => item.Name, item => item.i);
+                    var datapoints = m_data.Descendants("DATAPOINT").Select((dp, i) => (VALREVEX.Service.Data.IDatapoint)new Datapoint(this.m_unit, dp, m_index, i)).ToList();
+                    // Duplicate datapoint names make ToDictionary throw. The list is kept only once
+                    // the index is built, so every later call throws the same way.
+                    m_name_index = datapoints.Select((dp, i) => new { Name = dp.Name, i = i }).ToDictionary(item => item.Name, item => item.i);
+                    m_datapoints = datapoints;
                 }
             }
         }
