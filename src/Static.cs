@@ -393,9 +393,9 @@ namespace VALREVEX
                     domain = NodeID.GetDomain(scope);
                     node = NodeID.GetNodeString(scope);
                     if(system != null) {
-                        var node2 = system.NodeByID(scope);
-                        if(node2 != null) {
-                            nodeAlias = node2.Alias;
+                        var nodeEntity = system.NodeByID(scope);
+                        if(nodeEntity != null) {
+                            nodeAlias = nodeEntity.Alias;
                         }
                     }
                     if(!string.IsNullOrEmpty(nodeAlias)) {
@@ -411,9 +411,9 @@ namespace VALREVEX
                     domain = NodeID.GetDomain(scope);
                     node = NodeID.GetNodeString(scope);
                     if(system != null) {
-                        var node2 = system.NodeByID(scope);
-                        if(node2 != null) {
-                            nodeAlias = node2.Alias;
+                        var nodeEntity = system.NodeByID(scope);
+                        if(nodeEntity != null) {
+                            nodeAlias = nodeEntity.Alias;
                         }
                     }
                     if(!string.IsNullOrEmpty(nodeAlias)) {
@@ -432,9 +432,9 @@ namespace VALREVEX
                             domain = NodeID.GetDomain(scope);
                             node = NodeID.GetNodeString(scope);
                             if(system != null) {
-                                var node2 = system.NodeByID(scope);
-                                if(node2 != null) {
-                                    nodeAlias = node2.Alias;
+                                var nodeEntity = system.NodeByID(scope);
+                                if(nodeEntity != null) {
+                                    nodeAlias = nodeEntity.Alias;
                                 }
                             }
                             if(!string.IsNullOrEmpty(nodeAlias)) {
@@ -449,9 +449,9 @@ namespace VALREVEX
                             domain = NodeID.GetDomain(scope);
                             node = NodeID.GetNodeString(scope);
                             if(system != null) {
-                                var node2 = system.NodeByID(scope);
-                                if(node2 != null) {
-                                    nodeAlias = node2.Alias;
+                                var nodeEntity = system.NodeByID(scope);
+                                if(nodeEntity != null) {
+                                    nodeAlias = nodeEntity.Alias;
                                 }
                             }
                             if(!string.IsNullOrEmpty(nodeAlias)) {
@@ -722,12 +722,12 @@ namespace VALREVEX
                     "Serial Number")).ToDictionary(kvp => kvp.Key, kvp => kvp.Value);
             }
 
-            string skip, macsn = null;
+            string serial, macsn = null;
             if (result.ContainsKey("Unit Serial Number"))
             {
-                skip = result["Unit Serial Number"];
+                serial = result["Unit Serial Number"];
                 result.Remove("Unit Serial Number");
-                result.Add("Serial Number", skip);
+                result.Add("Serial Number", serial);
             }
 
             if (result.ContainsKey("MAC Serial Number"))

@@ -12,10 +12,10 @@ namespace VALREVEX.UnitCapture
             this.Ring = ring;
         }
 
-        public RingPath(RingPath nodepath)
+        public RingPath(RingPath ringpath)
         {
-            this.Network = nodepath.Network;
-            this.Ring = nodepath.Ring;
+            this.Network = ringpath.Network;
+            this.Ring = ringpath.Ring;
         }
 
         /// <summary>

@@ -503,11 +503,11 @@ namespace VALREVEX.UnitCapture
                 throw new ArgumentOutOfRangeException("Error calculating day of month (invalid arguments)");
             }
     
-            DateTime temp = new DateTime(year, month, 1);
+            DateTime first_of_month = new DateTime(year, month, 1);
     
             // For example, if the 1st is a Wednesday (3) and Monday (1) is wanted, 1-3+1 = -1, and
             // adding 7 gives the 6th.
-            int ret = day_of_week - (int)temp.DayOfWeek + 1;
+            int ret = day_of_week - (int)first_of_month.DayOfWeek + 1;
             if (ret <= 0)
                 ret += 7;
             ret += 7 * week_of_month;

@@ -208,13 +208,13 @@ namespace VALREVEX.Service.Extensions
                 && term_point.Length == 1
                 && term_point[0] == 2u)
             {
-                NodeAlarmTypes yellow = Static.GetAlarmStatus(node_status);
+                NodeAlarmTypes alarm = Static.GetAlarmStatus(node_status);
                 // Bits 24 to 27 hold the alarm nibble; they are cleared first so the OR below does
                 // not mix old and new bits.
                 node_status &= ~(ulong)(0x0F << 24);
                 // Shifting a uint left by 24 keeps the value within 32 bits before widening to
                 // ulong.
-                node_status |= ((uint)yellow << 24);
+                node_status |= ((uint)alarm << 24);
             }
             return node_status;
         }

@@ -522,10 +522,10 @@ namespace VALREVEX.Service.Extensions
             {
                 throw new ArgumentNullException("entity");
             }
-            uint[] etc = null;
+            uint[] ids = null;
             // A match needs a node vendor type whose first suffix equals the numeric PathType, and
             // the entity must also implement INode.
-            if (entity.VendorType.Match(ObjectIdentifiers.vnEntPhysicalTypeNode, out etc) && etc.Length >= 1 && etc[0] == (uint)type && entity is INode)
+            if (entity.VendorType.Match(ObjectIdentifiers.vnEntPhysicalTypeNode, out ids) && ids.Length >= 1 && ids[0] == (uint)type && entity is INode)
             {
                 return ((INode)entity);
             }

@@ -62,12 +62,12 @@ namespace VALREVEX.Service.Extensions.XmlData
 
         public XElement GetUnit(int number, int option)
         {
-            var count = Tuple.Create(number, option);
+            var key = Tuple.Create(number, option);
             // The document doubles as the lock object guarding the unit cache.
             lock (m_GuiXML)
             {
                 XElement cached_unit;
-                if (m_GuiUnitCache.TryGetValue(count, out cached_unit))
+                if (m_GuiUnitCache.TryGetValue(key, out cached_unit))
                     return cached_unit;
             }
             var units = m_GuiXML.Descendants("Units").FirstOrDefault();
@@ -86,7 +86,7 @@ namespace VALREVEX.Service.Extensions.XmlData
             {
                 lock (m_GuiXML)
                 {
-                    m_GuiUnitCache[count] = match;
+                    m_GuiUnitCache[key] = match;
                 }
             }
             return match;
