@@ -9,7 +9,7 @@ namespace VALREVEX.Registry {
   /// this static instead of generic, but then the class would not be closed for modification.
   /// Also, the builder for generating complex hierarchical registry objects would not be thread safe.
   /// </summary>
-  /// <typeparam name="T">转换类型</typeparam>
+  /// <typeparam name="T">The type that stored values are converted to</typeparam>
   internal class GE<T> where T : System.IConvertible {
     //registry key prefix
     private static String key_ = @"Software\GE\H7Engine";

@@ -1,6 +1,5 @@
 using System;
 using Microsoft.Win32;
-using Registering = Microsoft.Win32.Registry;
 
 namespace VALREVEX.Registry
 {

@@ -21,7 +21,7 @@ namespace VALREVEX.Service.Structs
 
 		static public PathType GetType(ulong value)
 		{
-			return (PathType) (int) ((value >> 28) & 0xF);
+			return (PathType) ((value >> 28) & 0xF);
 		}
 
 		static public uint GetDomain(ulong value)

@@ -1817,14 +1817,13 @@ m511").SplitVector();
                         }
                     }
                     var value_data = value != null ? (Lextm.SharpSnmpLib.Integer32)value.Data : null;
-                    var text_data = text != null ? text.ToString() : null;
                     var status_data = status != null ? (Lextm.SharpSnmpLib.Integer32)status.Data : null;
 
                     // The first VALUE whose id, value and status all agree wins; a null criterion
                     // is not checked at all. A VALUE without a value or status attribute counts as
                     // 0 for that criterion, so its order in the document decides ties.
                     var item =
-                        (from v in m_data.Descendants("VALUE") where MatchValue(v, value_data, text_data, status_data) select v).FirstOrDefault();
+                        (from v in m_data.Descendants("VALUE") where MatchValue(v, value_data, text, status_data) select v).FirstOrDefault();
 
                     // One entry is added per instance in every branch, so the result always has
                     // NumberOfItems entries and stays aligned with instance order. An unknown
